@@ -75,7 +75,7 @@ public class InputMouse : MonoBehaviour
                     if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
                     {
                         Debug.Log("re"+hit.transform.position);
-                        dragDirection = new Vector3(hit.point.x, 0, -hit.point.z);
+                        dragDirection = new Vector3(hit.point.x, 0, hit.point.z);
                         dragDirection = dragStart - dragDirection;
                         Ship shipScript = (Ship)dragObject.GetComponent<Ship>();
                         shipScript.direction = Vector3.Normalize(dragDirection);
