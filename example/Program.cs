@@ -70,6 +70,7 @@ static class Program
 
         const float frame = 0.05f;
         Vector3 dragFrom = new Vector3(), dragTo = new Vector3();
+        string lastStates = "";
         for (int i = 1; i <= 1200; i++)
         {
             if (i == 60) // the player presses over the first ship and drags away from the rock
@@ -85,10 +86,13 @@ static class Program
 
             Host.PlayFrame(frame);
 
-            if (i % 100 == 0)
-                Console.WriteLine($"-- {i * frame:F0} s: ships " +
-                    string.Join(", ", GameObject.FindGameObjectsWithTag("Ship").Select(s => $"{s.transform.position} {s.GetComponent<ShipBehaviour>().State}")) +
+            // Every five seconds, and whenever a ship's state changes.
+            var ships = GameObject.FindGameObjectsWithTag("Ship").Select(s => s.GetComponent<ShipBehaviour>()).ToList();
+            string states = string.Join(", ", ships.Select(s => s.State));
+            if (i % 100 == 0 || states != lastStates)
+                Console.WriteLine($"-- {i * frame:F2} s: ships " + string.Join(", ", ships.Select(s => $"{s.transform.position} {s.State}")) +
                     $"; beam end {beam.GetPosition(1)}; water at {water.transform.position.y:F2}; fog {(RenderSettings.fog ? "on" : "off")}");
+            lastStates = states;
         }
     }
 }
