@@ -114,6 +114,10 @@ public class JobTests
 
         Play(0.05f);
         Assert.Same(near.gameObject, ship.nodeCurrentDestination);
+
+        var alone = NewShip(Node("Alone", 0, 0)); // no route to a harbour: it waits
+        Play(0.05f);
+        Assert.Equal(ShipBehaviour.eState.Cruise, alone.State);
     }
 
     [Fact]

@@ -140,7 +140,7 @@ public class ShipBehaviour : MonoBehaviour
         }
 
         // trasa - pro debug...
-        Debug.Log("path lenght: " + PathToTake.Count);
+        Debug.Log("path lenght: " + (PathToTake != null ? PathToTake.Count : 0));
     }
 
     void Update()
