@@ -25,8 +25,7 @@ public class InputMouse : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, waterLayer))
             {
-                Vector3 tmp;
-                dragStart = dragDirection = tmp = new Vector3(hit.point.x,0, hit.point.z);
+                dragStart = dragDirection = new Vector3(hit.point.x,0, hit.point.z);
                 Debug.Log("rs" + dragStart);
             }
 
@@ -51,7 +50,7 @@ public class InputMouse : MonoBehaviour
         if (Input.GetMouseButton(0))
         {
             GameObject line = GameObject.Find("DamageLine");
-            LineRenderer db = line.GetComponent<LineRenderer>();
+            LineRenderer lr = line.GetComponent<LineRenderer>();
 
             Vector3 v3 = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane + .5f);
 
@@ -62,7 +61,7 @@ public class InputMouse : MonoBehaviour
                 v3 = hit.point;
             }
 
-            db.SetPosition(1, v3);
+            lr.SetPosition(1, v3);
         }
 
         if (Input.GetMouseButtonUp(0))
@@ -77,7 +76,7 @@ public class InputMouse : MonoBehaviour
                         Debug.Log("re"+hit.transform.position);
                         dragDirection = new Vector3(hit.point.x, 0, hit.point.z);
                         dragDirection = dragStart - dragDirection;
-                        Ship shipScript = (Ship)dragObject.GetComponent<Ship>();
+                        Ship shipScript = dragObject.GetComponent<Ship>();
                         shipScript.direction = Vector3.Normalize(dragDirection);
                         Debug.Log("Set sail: " + dragDirection);
                     }
