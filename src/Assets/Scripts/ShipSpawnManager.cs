@@ -60,22 +60,21 @@ public class ShipSpawnManager : MonoBehaviour
 
 
 
-        List<ShipSpawn> palceWhereICanSpawnFfs = spawns.FindAll(x => x.lastSpawnTime <= 0.0f);
+        List<ShipSpawn> readySpawns = spawns.FindAll(x => x.lastSpawnTime <= 0.0f);
 
-        if (palceWhereICanSpawnFfs.Count > 0)
+        if (readySpawns.Count > 0)
         {
 
-            int randomi = Random.Range(0, palceWhereICanSpawnFfs.Count);
-            ShipSpawn spawnr = palceWhereICanSpawnFfs.GetRange(randomi, 1)[0];
+            ShipSpawn spawn = readySpawns[Random.Range(0, readySpawns.Count)];
 
-            spawnr.lastSpawnTime = SpawnCooldown;
+            spawn.lastSpawnTime = SpawnCooldown;
 
-            Quaternion rot = spawnr.spawnObject.gameObject.transform.rotation;
+            Quaternion rot = spawn.spawnObject.transform.rotation;
 
-            GameObject tmp = (GameObject)Instantiate(shipPrefab, spawnr.spawnObject.transform.position, rot);
+            GameObject ship = (GameObject)Instantiate(shipPrefab, spawn.spawnObject.transform.position, rot);
 
-            ShipBehaviour shipScript = tmp.GetComponent<ShipBehaviour>();
-            shipScript.NodeStart = spawnr.spawnObject;
+            ShipBehaviour shipScript = ship.GetComponent<ShipBehaviour>();
+            shipScript.NodeStart = spawn.spawnObject;
             AllowedSpanCount--;
 
             globalCooldownNow = globalCooldown;
