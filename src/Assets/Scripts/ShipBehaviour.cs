@@ -85,12 +85,11 @@ public class ShipBehaviour : MonoBehaviour
 
                 if (childDetail == null)
                 {
-                    DNode tmp = new DNode();
-                    tmp.WN = wnChild;
-                    tmp.isOpen = true;
-                    tmp.distance = newDistance;
-                    tmp.parent = current;
-                    childDetail = tmp;
+                    childDetail = new DNode();
+                    childDetail.WN = wnChild;
+                    childDetail.isOpen = true;
+                    childDetail.distance = newDistance;
+                    childDetail.parent = current;
                     detailList.Add(childDetail);
                 }
                 else
@@ -168,7 +167,7 @@ public class ShipBehaviour : MonoBehaviour
 
                 if (endNodes.Count > 0)
                 {
-                    NodeDestination = endNodes.GetRange(UnityEngine.Random.Range(0, endNodes.Count), 1)[0];
+                    NodeDestination = endNodes[UnityEngine.Random.Range(0, endNodes.Count)];
 
                 }
                 CalculateRoute();
