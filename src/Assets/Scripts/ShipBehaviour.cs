@@ -186,7 +186,7 @@ public class ShipBehaviour : MonoBehaviour
                     shift.Set(shift.x, 0, shift.z);
                     shift.Normalize();
 
-                    transform.position += 1f * Time.deltaTime * shift;
+                    transform.position += sailSpeed * Time.deltaTime * shift;
 
                     Quaternion rotateTo = Quaternion.LookRotation(shift);
                     transform.localRotation = Quaternion.Slerp(transform.rotation, rotateTo, Time.deltaTime);
